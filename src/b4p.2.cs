@@ -8,8 +8,6 @@ using gx = Dbasic.EnhancedControls.CGDIExtIndirect;
 using CEnhancedFormBase = Dbasic.EnhancedControls.CEnhancedFormBase;
 using Dbasic.EnhancedControls;
 using wce = System.Windows.Forms;
-using Microsoft.WindowsCE.Forms;
-using Resources;
 using Microsoft.Win32;
 namespace Dbasic {
 public partial class b4p {

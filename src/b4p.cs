@@ -476,12 +476,13 @@ namespace Dbasic
 					 // object region 65354809: Initialize
 					tdRunning = System.Threading.Thread.CurrentThread;
 					// CodeBase is a URI, so the directory name keeps a "file:\" prefix of 6
-					// characters. That prefix is removed below.
+					// characters on Windows, or "file:" before a Unix path ("file:/home/...") under
+					// Mono. That prefix is removed below.
 					b4pdir = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
 					cPPC = "true";
-					if (b4pdir.StartsWith("file:\\"))
+					if (b4pdir.StartsWith("file:\\") || b4pdir.StartsWith("file:/"))
 					{
-						b4pdir = b4pdir.Remove(0, 6);
+						b4pdir = b4pdir.Remove(0, b4pdir.StartsWith("file:\\") ? 6 : 5);
 						// cPPC becomes "false" only when the prefix is present and the platform is
 						// not Windows CE. It gates calls that exist only on the device, such as
 						// the backlight.
