@@ -152,6 +152,8 @@ namespace Dbasic.EnhancedControls
 		public void drawString(Graphics g, string text, double fontSize, int left, int top, int right, int bottom, Color color)
 		{
 			CGDIExtIndirect.DrawString(g, text, fontSize, left, top, right, bottom, color);
+			// The drawn text is otherwise only pixels; screen readers get it here.
+			AccessibleDescription = text;
 			Refresh();
 		}
 
