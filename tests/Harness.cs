@@ -214,10 +214,11 @@ public sealed class App : IDisposable
 		Do(() => typeof(System.Windows.Forms.Timer).GetMethod("OnTick", Private).Invoke(C<object>(timer), new object[] { EventArgs.Empty }));
 	}
 
-	// The colour of an image button's picture: the antenna placeholders are grey (off) and green (on).
-	public Color Picture(string name)
+	// Whether an antenna button shows "on": the placeholders are grey (off) and green (on).
+	public bool AntennaOn(string name)
 	{
-		return Get(() => ((Bitmap)C<CEnhancedImageButton>(name).MyBitmap).GetPixel(1, 1));
+		Color c = Get(() => ((Bitmap)C<CEnhancedImageButton>(name).MyBitmap).GetPixel(1, 1));
+		return c.G - c.R > 60;
 	}
 
 	public bool Running
