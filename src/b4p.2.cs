@@ -19,15 +19,15 @@ public partial class b4p {
 	try{
 	 // Marks and the compass need a live fix.
 	 if (_signallost("1").ToLower(cul)=="true") { return ""; }
-	// The next mark number is one more than the last name after sorting. For example, 1.kml, 2.kml
-	// and 3.kml give 4.kml. This relies on the sort leaving the highest number last.
+	// The next mark number is one more than the highest. The bare numbers are sorted as numbers,
+	// so the highest is last: 1.kml to 10.kml give 11.kml.
 	_alquick.Clear();
 	Other.FileSearch("_alquick",((b4pdir+"\\documents\\quicksave"))+"","*").ToString(cul);
-	_alquick.Sort(Other.GetComparar(1));
 	var_maxkey="0";
 	for ( double var_m=(_alquick.Count-1d), var_maxkey__arrow_index=double.Parse(var_maxkey,cul);var_maxkey__arrow_index<=var_m ;var_maxkey__arrow_index=var_maxkey__arrow_index+1){var_maxkey=var_maxkey__arrow_index.ToString(cul);
 	_alquick[(int)(ParseDouble(var_maxkey))]=Path.GetFileName(_alquick[(int)(ParseDouble(var_maxkey))].ToString().Replace(".kml",""));
 	}
+	_alquick.Sort(Other.GetComparar(2));
 	// With no saved marks, a placeholder "0" makes the first mark 1.kml.
 	if (_alquick.Count.ToString(cul)=="0"){ _alquick.Add("0");};
 	// Throws if any file in quicksave has a non-numeric name.

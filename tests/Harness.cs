@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Threading;
 using System.Windows.Forms;
 using Dbasic;
@@ -18,6 +19,8 @@ public sealed class App : IDisposable
 {
 	public static readonly string Folder = Path.GetDirectoryName(typeof(b4p).Assembly.Location);
 	public static readonly string Stubs;
+	// The program's own key under HKEY_CURRENT_USER, as its _globals sets it.
+	public static readonly string RegistryKey;
 	private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
 
 	public b4p Program;
@@ -34,6 +37,9 @@ public sealed class App : IDisposable
 			dir = Path.GetDirectoryName(dir);
 		Stubs = Path.Combine(dir, "stubs");
 		Environment.SetEnvironmentVariable("PATH", Path.Combine(Stubs, "hosts") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
+		b4p globals = (b4p)FormatterServices.GetUninitializedObject(typeof(b4p));
+		typeof(b4p).GetMethod("_globals", Private).Invoke(globals, null);
+		RegistryKey = (string)typeof(b4p).GetField("var_regkey", Private).GetValue(globals);
 	}
 
 	// A program folder with no settings, documents, ports or host log, and no registry entries.
@@ -45,7 +51,7 @@ public sealed class App : IDisposable
 			File.Delete(file);
 		if (Directory.Exists(Path.Combine(Folder, "documents")))
 			Directory.Delete(Path.Combine(Folder, "documents"), true);
-		Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("Software\\ZalroVia", false);
+		Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(RegistryKey, false);
 		foreach (string key in new[] { "Ident", "Drivers", "Software" })
 			Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(key, false);
 	}
@@ -81,6 +87,7 @@ public sealed class App : IDisposable
 
 	private void Watch()
 	{
+		answered.RemoveWhere(f => !f.Visible);
 		Form[] forms = new Form[Application.OpenForms.Count];
 		((ICollection)Application.OpenForms).CopyTo(forms, 0);
 		foreach (Form form in forms)
@@ -91,17 +98,18 @@ public sealed class App : IDisposable
 				continue;
 			FieldInfo text = form.GetType().GetField("msgbox_text", Private);
 			lock (Dialogs)
-				Dialogs.Add(form.Text.Trim() + ": " + (text != null ? (string)text.GetValue(form) : Texts(form, typeof(Label))));
+				Dialogs.Add(form.Text.Trim() + ": " + (text != null ? (string)text.GetValue(form) : Texts(form)));
 			string answer;
 			lock (answers)
 				answer = answers.Count > 0 ? answers.Dequeue() : "OK";
 			if (answer.StartsWith("="))
 			{
-				Find(form, c => c is TextBox || c is ComboBox).Text = answer.Substring(1);
+				Find(form, c => c is TextBox || c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown).Text = answer.Substring(1);
 				answer = text == null && Find(form, c => c is Button && c.Text == "OK") != null ? "OK" : "Save";
 			}
 			Button button = (Button)(Find(form, c => c is Button && c.Text.Replace("&", "") == answer) ?? Find(form, c => c is Button && (c.Text == "OK" || c.Text == "&No" || c.Text == "No")));
-			button.PerformClick();
+			// Pressed after this tick, so that a dialog which the press opens is answered too.
+			button.BeginInvoke((MethodInvoker)button.PerformClick);
 		}
 	}
 
@@ -118,11 +126,12 @@ public sealed class App : IDisposable
 		return null;
 	}
 
-	private static string Texts(Control parent, Type type)
+	// The texts of a dialog's labels and boxes.
+	private static string Texts(Control parent)
 	{
 		string all = "";
 		foreach (Control c in parent.Controls)
-			all += (type.IsInstanceOfType(c) ? c.Text + " " : "") + Texts(c, type);
+			all += (c is Label || c is TextBox || c is ComboBox ? c.Text + " " : "") + Texts(c);
 		return all;
 	}
 

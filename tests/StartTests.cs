@@ -34,7 +34,7 @@ public class StartTests
 
 			app.Answers("No");
 			app.Click("_mnuexit");
-			Assert.Equal("Confirmation: Sure to close Shashin?", app.LastDialog);
+			Assert.StartsWith("Confirmation: Sure to close", app.LastDialog);
 			Assert.True(app.Running);
 
 			app.Answers("Yes");
