@@ -503,7 +503,7 @@ namespace Dbasic
 		}
 
 		// Starts the program without waiting; a program that is not there is looked up by its file
-		// name on the PATH.
+		// name on the PATH. Paths in the arguments get the local separator too.
 		public void Shell(string program, string args)
 		{
 			string file = Local(program);
@@ -520,7 +520,7 @@ namespace Dbasic
 				if (file == null)
 					throw new FileNotFoundException("Program not found: " + program);
 			}
-			ProcessStartInfo start = new ProcessStartInfo(file, args);
+			ProcessStartInfo start = new ProcessStartInfo(file, Local(args));
 			start.UseShellExecute = false;
 			start.WorkingDirectory = app.b4pdir;
 			Process.Start(start);

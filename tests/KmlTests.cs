@@ -211,7 +211,7 @@ public class KmlTests
 			Assert.Contains("MyCamera.kml", app.Dialogs[app.DialogCount - 2]);
 			Assert.Equal("File Manager: Combined KML saved.", app.LastDialog);
 			string kml = File.ReadAllText(combined);
-			Assert.Equal(1, Rx.Matches(kml, "<Style id=\"sn_camera_copy1\">").Count);
+			Assert.Single(Rx.Matches(kml, "<Style id=\"sn_camera_copy1\">"));
 			Assert.Equal(2, Rx.Matches(kml, "<Placemark>").Count);
 			Assert.Contains("<name>First</name>", kml);
 			Assert.EndsWith("</Placemark>\r\n</Document>\r\n</kml>\r\n", kml);
