@@ -138,8 +138,6 @@ namespace Dbasic.EnhancedControls
 			graphics.Clear(Color.White);
 			BackgroundImage = surface;
 			BackgroundImageLayout = ImageLayout.None;
-			FormBorderStyle = FormBorderStyle.FixedSingle;
-			MaximizeBox = false;
 			ClientSize = new Size(240, 268);
 		}
 
@@ -270,7 +268,6 @@ namespace Dbasic.EnhancedControls
 		public CEnhancedImageButton(b4p app, string name, Control parent, int left, int top, int width, int height, string text)
 			: base(app, name, parent, left, top, width, height, text)
 		{
-			FlatStyle = FlatStyle.Flat;
 			ImageAlign = ContentAlignment.TopCenter;
 		}
 
@@ -312,7 +309,6 @@ namespace Dbasic.EnhancedControls
 		public CEnhancedListBox(b4p app, string name, Control parent, int left, int top, int width, int height, string text)
 		{
 			owner = app.CEnhancedObject.Place(this, name, parent, left, top, width, height, text);
-			IntegralHeight = false;
 			SelectedIndexChanged += delegate { owner.RaiseSelection(this, SelectedIndex, Items); };
 		}
 
