@@ -58,10 +58,10 @@ namespace Dbasic{
 
   private string _gettimezone(){
    try{ 
-    // "zzz" gives the local UTC offset, for example "+02:00", which becomes "+02.00" after the
-    // colon is replaced.
+    // "zzz" gives the local UTC offset, for example "+05:30", which becomes the hours "+05.50"
+    // that the callers add.
     timeFormat = "zzz".Replace("M","m").Replace("S","s").Replace("T","t");
-    var_zt = System.DateTime.Now.ToString(timeFormat,cul).Replace(":",".");
+    var_zt = System.TimeSpan.Parse(System.DateTime.Now.ToString(timeFormat,cul).TrimStart('+'),cul).TotalHours.ToString("+00.00;-00.00",cul);
 
     // The shared timeFormat is put back to the normal time pattern so other formatting is not left
     // showing only the offset.
@@ -114,7 +114,7 @@ namespace Dbasic{
     // The name starts 6 characters past the "<name>" match, so its length is the gap to "</name>"
     // minus 6. A missing tag gives an index of -1 and Other.SubString then gets a bad range, which
     // lands in the catch.
-    var_n = Other.SubString(var_x,(int)(double.Parse(var_b,cul) + 6),(int)(double.Parse(var_e,cul) - double.Parse(var_b,cul) - 6));
+    var_n = System.Net.WebUtility.HtmlDecode(Other.SubString(var_x,(int)(double.Parse(var_b,cul) + 6),(int)(double.Parse(var_e,cul) - double.Parse(var_b,cul) - 6)));
     var_b = var_x.IndexOf("<longitude>",0).ToString(cul);
     var_e = var_x.IndexOf("</longitude>",(int)(double.Parse(var_b,cul) + 1)).ToString(cul);
     // The offset 11 is the length of "<longitude>". Latitude and altitude below use 10, the length
@@ -136,6 +136,7 @@ namespace Dbasic{
 
 	return "";
    } catch(Exception var_t){
+    if(htStreams.Contains("c1")){((IStream)htStreams[("c1")]).Close(); htStreams.Remove("c1");}
     ShowError(var_t,"_fileopenshow");
     return "";
    }
@@ -334,6 +335,7 @@ namespace Dbasic{
 
 	return "";
    } catch(Exception var_f){
+    if(htStreams.Contains("c1")){((IStream)htStreams[("c1")]).Close(); htStreams.Remove("c1");}
     ShowError(var_f,"_app_start");
     return "";
    }

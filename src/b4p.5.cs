@@ -92,6 +92,10 @@ return "";
 }
 catch(System.Exception _ex)
 {
+if(htStreams.Contains("c1")) {
+((IStream)htStreams["c1"]).Close();
+htStreams.Remove("c1");
+}
 ShowError(_ex, "_savegpsinifile");
 return "";
 }
@@ -230,7 +234,7 @@ _pickcoordinates();
 var_p = var_p + "<?xml version=" + '"'.ToString(cul) + "1.0" + '"'.ToString(cul) + " encoding=" + '"'.ToString(cul) + "UTF-8" + '"'.ToString(cul) + "?>\r\n";
 var_p = var_p + "<kml xmlns=" + '"'.ToString(cul) + "http://earth.google.com/kml/2.2" + '"'.ToString(cul) + ">\r\n";
 var_p = var_p + "<Document>\r\n";
-var_p = var_p + "	<name>" + _txtdocument.Text + "</name>\r\n";
+var_p = var_p + "	<name>" + System.Security.SecurityElement.Escape(_txtdocument.Text) + "</name>\r\n";
 var_p = var_p + "	<Style id=" + '"'.ToString(cul) + "sn_camera_copy1" + '"'.ToString(cul) + ">\r\n";
 var_p = var_p + "		<IconStyle>\r\n";
 var_p = var_p + "			<color>ffffaa55</color>\r\n";
@@ -271,7 +275,7 @@ var_p = var_p + "		<ListStyle>\r\n";
 var_p = var_p + "		</ListStyle>\r\n";
 var_p = var_p + "	</Style>\r\n";
 var_p = var_p + "	<Placemark>\r\n";
-var_p = var_p + "		<name>" + var_tx + "</name>\r\n";
+var_p = var_p + "		<name>" + System.Security.SecurityElement.Escape(var_tx) + "</name>\r\n";
 var_p = var_p + "		<description><![CDATA[\r\n";
 var_p = var_p + "		<!--THIS IS THE LOCATION OF YOUR PHOTO FILE-->\r\n";
 // The photo name is lowercased in the img src, so the file on the server must be reachable by its
@@ -328,7 +332,7 @@ return "";
 catch(System.Exception _ex)
 {
 ShowError(_ex, "_createkml");
-return "";
+return "false";
 }
 }
 private string _buttviewgoo_click() {
@@ -446,7 +450,9 @@ if(((int)MessageBox.Show("File exists. Overwrite?", " Save KML", System.Windows.
 return "";
 };
 };
-_createkml(var_gp, _txtserver.Text, _txttitle.Text, _txtdescription.Text, _txtgooname.Text);
+if(_createkml(var_gp, _txtserver.Text, _txttitle.Text, _txtdescription.Text, _txtgooname.Text) == "false") {
+return "";
+};
 // The counter moves forward only after the file is written, so the next suggested name follows the
 // saved one.
 var_imgcnt = ((var_imgcnt == "" ? 0d : double.Parse(var_imgcnt, cul))+1).ToString(cul);

@@ -42,22 +42,27 @@ public class KmlTests
 		using (App app = new App())
 		{
 			GpsTests.Connect(app, GpsTests.Fix());
-			app.Do(() => app.C<Control>("_txtserver").Text = "http://photos.example/trip");
+			app.Do(delegate
+			{
+				app.C<Control>("_txtserver").Text = "http://photos.example/trip";
+				app.C<Control>("_txtdocument").Text = "Sea & Sky";
+			});
 			app.Click("_buttsavekml");
 			Assert.Equal("IMG_0001.jpg", app.Text("_txtgooname"));
 			app.Click("_chkaddnamedate");
 			app.Do(delegate
 			{
-				app.C<Control>("_txttitle").Text = "Temple";
+				app.C<Control>("_txttitle").Text = "Temple & <Gate>";
 				app.C<Control>("_txtdescription").Text = "Morning light\r\nat the gate";
 			});
 			app.Click("_buttgoosave");
 			Assert.Equal("Photo Place File: KML for Google Earth saved.", app.LastDialog);
 			Assert.Equal("IMG_0002.jpg", app.Text("_txtgooname"));
 
-			string kml = File.ReadAllText(Path.Combine(Documents, "MyCamera", "IMG_0001.jpg.kml"));
-			Assert.Contains("<name>MyCamera</name>", kml);
-			Assert.Contains("<Placemark>\r\n\t\t<name>Temple</name>", kml);
+			string kml = File.ReadAllText(Path.Combine(Documents, "Sea & Sky", "IMG_0001.jpg.kml"));
+			new System.Xml.XmlDocument().LoadXml(kml);
+			Assert.Contains("<name>Sea &amp; Sky</name>", kml);
+			Assert.Contains("<Placemark>\r\n\t\t<name>Temple &amp; &lt;Gate&gt;</name>", kml);
 			Assert.Contains("<img src=\"http://photos.example/trip/img_0001.jpg\" />\r\n   <br /><br />Morning light<br />at the gate\r\n", kml);
 			Assert.Matches("<br /><br />Author: .*<br>\r\nDate: \\d\\d/\\d\\d/\\d{4} \\d\\d:\\d\\d:\\d\\d GMT [+-]\\d\\d\\.\\d\\dH DST=0", kml);
 			Assert.Contains("UNREGISTERED", kml);
@@ -167,11 +172,21 @@ public class KmlTests
 		using (App app = new App())
 		{
 			GpsTests.Connect(app, GpsTests.Fix());
-			string file = Save(app, "Temple");
+			string file = Save(app, "Temple & Gate");
+			string broken = Path.Combine(Documents, "MyCamera", "x.kml");
+			File.WriteAllText(broken, "<kml></kml>");
 			app.Click("_buttgoomanage");
 			Assert.Equal(new[] { "MyCamera", "quicksave" }, app.Get(() => new[] { app.C<ListBox>("_lstdirs").Items[0].ToString(), app.C<ListBox>("_lstdirs").Items[1].ToString() }));
 			Assert.Equal("IMG_0001.jpg.kml", app.Get(() => app.C<ListBox>("_lstfiles").Items[0].ToString()));
-			Assert.Equal("Caption: Temple\r\nLatitude: " + Math.Round(35 + 40.812 / 60, 8).ToString(CultureInfo.InvariantCulture) + "°\r\nLongitude: " + Math.Round(139 + 46.102 / 60, 8).ToString(CultureInfo.InvariantCulture) + "°\r\nAltitude: 21.0 m", app.Text("_labfile"));
+			string caption = "Caption: Temple & Gate\r\nLatitude: " + Math.Round(35 + 40.812 / 60, 8).ToString(CultureInfo.InvariantCulture) + "°\r\nLongitude: " + Math.Round(139 + 46.102 / 60, 8).ToString(CultureInfo.InvariantCulture) + "°\r\nAltitude: 21.0 m";
+			Assert.Equal(caption, app.Text("_labfile"));
+			// A file without a placemark name is refused and leaves the next file free to open.
+			app.Answers("Yes");
+			app.Pick("_lstfiles", 1);
+			Assert.StartsWith("Basic4ppc: An error occurred on sub _fileopenshow.", app.LastDialog);
+			File.Delete(broken);
+			app.Pick("_lstfiles", 0);
+			Assert.Equal(caption, app.Text("_labfile"));
 
 			app.Click("_buttviewge");
 			Assert.Equal("googleearth.exe " + file, HostsLog());

@@ -70,6 +70,9 @@ public class MenuTests
 		TextWriter console = Console.Out;
 		StringWriter printed = new StringWriter();
 		Console.SetOut(printed);
+		// A half-hour zone: the offset counts as 5.5 hours.
+		Environment.SetEnvironmentVariable("TZ", "Asia/Kolkata");
+		TimeZoneInfo.ClearCachedData();
 		try
 		{
 			using (App app = new App())
@@ -91,6 +94,8 @@ public class MenuTests
 		}
 		finally
 		{
+			Environment.SetEnvironmentVariable("TZ", null);
+			TimeZoneInfo.ClearCachedData();
 			Console.SetOut(console);
 		}
 	}
