@@ -239,6 +239,7 @@ namespace Dbasic.EnhancedControls
 		{
 			owner = app.CEnhancedObject.Place(this, name, parent, left, top, width, height, text);
 			BackColor = Color.Transparent;
+			UseMnemonic = false;
 		}
 
 		public void AddRunTimeEvent(string eventName, string subName)
