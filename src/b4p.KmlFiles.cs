@@ -1,7 +1,4 @@
-using System;
-using System.Drawing;
 using System.Windows.Forms;
-using Dbasic.EnhancedControls;
 using IO = System.IO;
 namespace Dbasic {
 public partial class b4p {

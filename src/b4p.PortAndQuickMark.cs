@@ -1,14 +1,7 @@
 using System;
 using System.IO;
 using System.Drawing;
-using System.Drawing.Imaging;
-using System.Collections;
 using System.Windows.Forms;
-using gx = Dbasic.EnhancedControls.CGDIExtIndirect;
-using CEnhancedFormBase = Dbasic.EnhancedControls.CEnhancedFormBase;
-using Dbasic.EnhancedControls;
-using wce = System.Windows.Forms;
-using Microsoft.Win32;
 namespace Dbasic {
 public partial class b4p {
 	string _imgsat_click()

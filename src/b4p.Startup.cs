@@ -1,7 +1,5 @@
-using ControlsExDevice;
 using System;
 using System.Windows.Forms;
-using System.Drawing;
 
 
 namespace Dbasic{

@@ -3,14 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections;
 using System.Reflection;
-using ControlsExDevice;
-using System.Threading;
-using NotifyIconNS;
-using System.Text;
-using Bitwise;
-using Registry;
-using Serial;
-using Regex;
 using Dbasic.EnhancedControls;
 namespace Dbasic
 {
