@@ -19,10 +19,10 @@ string var_fmt_sc2 = "";
 string var_fmt = "";
 // Whole degrees are taken from the absolute value so that Floor rounds toward zero. Flooring a
 // negative value would lower the degree count by one.
-var_deg = System.Math.Floor((double)(System.Math.Abs((var_x == "" ? 0d : double.Parse(var_x, cul))))).ToString(cul);
+var_deg = System.Math.Floor(System.Math.Abs((var_x == "" ? 0d : double.Parse(var_x, cul)))).ToString(cul);
 var_min = ((System.Math.Abs((var_x == "" ? 0d : double.Parse(var_x, cul)))-double.Parse(var_deg, cul))*60).ToString(cul);
-var_sec = ((double.Parse(var_min, cul)-System.Math.Floor((double)(double.Parse(var_min, cul))))*60).ToString(cul);
-var_l = ((double.Parse(var_sec, cul)-System.Math.Floor((double)(double.Parse(var_sec, cul))))*100).ToString(cul);
+var_sec = ((double.Parse(var_min, cul)-System.Math.Floor(double.Parse(var_min, cul)))*60).ToString(cul);
+var_l = ((double.Parse(var_sec, cul)-System.Math.Floor(double.Parse(var_sec, cul)))*100).ToString(cul);
 // Only the degree part gets the sign back, so -35.6895 gives -35°41'22.20". Minutes, seconds and
 // hundredths stay positive.
 if((var_x == "" ? 0d : double.Parse(var_x, cul)) < 0) {
@@ -156,7 +156,7 @@ Other.DirSearch("_aldirs", b4pdir + "\\documents", "*").ToString(cul);
 _aldirs.Sort(Other.GetComparar(1));
 // The loop bound is Count - 1, so an empty list adds nothing and leaves no selection.
 for(var_i = "0"; double.Parse(var_i, cul)<=_aldirs.Count-1; var_i = (double.Parse(var_i, cul)+1).ToString(cul)) {
-_lstdirs.Items.Add((object)System.IO.Path.GetFileName(_aldirs[(int)(double.Parse(var_i, cul))].ToString()));
+_lstdirs.Items.Add(System.IO.Path.GetFileName(_aldirs[(int)(double.Parse(var_i, cul))].ToString()));
 };
 if(_aldirs.Count > 0) {
 _lstdirs.SelectedIndex = 0;
@@ -172,7 +172,7 @@ return "";
 private string _chkdst_click() {
 try {
 // var_sv holds "1" or "0" and is written into the KML date line as DST=.
-if(_chkdst.Checked.ToString(cul).ToLower(cul).ToLower(cul) == "true") {
+if(_chkdst.Checked.ToString(cul).ToLower(cul) == "true") {
 var_sv = "1";
 } else {
 var_sv = "0";
@@ -218,7 +218,7 @@ string var_p = "";
 // A prefix that doesn't end in "/" gets one, so the photo name joins it as a path segment. An
 // empty prefix stays empty, leaving a bare file name.
 if(!CompareEqual(var_s, "")) {
-if(var_s[(int)(var_s.Length-1)].ToString(cul) != "/") {
+if(var_s[var_s.Length-1].ToString(cul) != "/") {
 var_s = var_s + "/";
 };
 };
@@ -294,7 +294,7 @@ var_p = var_p + "Date: " + System.DateTime.Now.ToString(dateFormat, cul) + " " +
 };
 var_p = var_p + "<br /><br /><font size=" + '"'.ToString(cul) + "-1" + '"'.ToString(cul) + ">generated with torvetro shashin</font><br />\r\n";
 // While the timer is still enabled, the placemark text is marked UNREGISTERED.
-if(_timerreg.Enabled.ToString(cul).ToLower(cul).ToLower(cul) == "true") {
+if(_timerreg.Enabled.ToString(cul).ToLower(cul) == "true") {
 var_p = var_p + "UNREGISTERED\r\n";
 };
 var_p = var_p + "]]></description>\r\n";
@@ -383,7 +383,7 @@ private string _ang( string var_x) {
 try {
 // Wraps any angle into the range 0 to just under 360. For example, -30 gives 330 and 725 gives 5.
 // An empty string counts as 0.
-return (((var_x == "" ? 0d : double.Parse(var_x, cul)) - System.Math.Floor((double)((var_x == "" ? 0d : double.Parse(var_x, cul)) / 360)) * 360)).ToString(cul);
+return (((var_x == "" ? 0d : double.Parse(var_x, cul)) - System.Math.Floor((var_x == "" ? 0d : double.Parse(var_x, cul)) / 360) * 360)).ToString(cul);
 }
 catch(System.Exception _ex)
 {
@@ -483,7 +483,7 @@ _lstfiles.Items.Clear();
 Other.FileSearch("_alfiles", _aldirs[(int)(var_index == "" ? 0d : double.Parse(var_index, cul))].ToString(), "*").ToString(cul);
 _alfiles.Sort(Other.GetComparar(1));
 for(var_i = "0"; double.Parse(var_i, cul)<=_alfiles.Count-1; var_i = (double.Parse(var_i, cul)+1).ToString(cul)) {
-_lstfiles.Items.Add((object)System.IO.Path.GetFileName(_alfiles[(int)(double.Parse(var_i, cul))].ToString()));
+_lstfiles.Items.Add(System.IO.Path.GetFileName(_alfiles[(int)(double.Parse(var_i, cul))].ToString()));
 };
 if(_alfiles.Count > 0) {
 _lstfiles.SelectedIndex = 0;

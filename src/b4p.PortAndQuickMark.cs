@@ -52,7 +52,7 @@ public partial class b4p {
 	// Reading stops at the first zero, and non-Latin characters are lost.
 	for ( double var_m=(((System.Array)(var_zti)).GetLength(0)-1d), var_t__arrow_index=double.Parse(var_t,cul);var_t__arrow_index<=var_m ;var_t__arrow_index=var_t__arrow_index+2d){var_t=var_t__arrow_index.ToString(cul);
 	if (CompareEqual(((byte[])(var_zti))[(int)(ParseDouble(var_t))].ToString(cul),("0"))) {  break;}
-	var_x+=((char)(double)((byte[])(var_zti))[(int)(ParseDouble(var_t))]).ToString(cul);
+	var_x+=((char)((byte[])(var_zti))[(int)(ParseDouble(var_t))]).ToString(cul);
 	}
 	return (var_x);
 	}

@@ -59,7 +59,7 @@ namespace Dbasic
 					double v_jcount;
 					// The list height scales with the display factor var_fg; an empty factor gives
 					// a zero-height list.
-					this._lbcom.Height = ((int)((double)(257d) * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul)))));
+					this._lbcom.Height = ((int)(257d * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul)))));
 					this._al1.Clear();
 					this._lbcom.Items.Clear();
 					this._frmscancomports.show();
@@ -69,7 +69,7 @@ namespace Dbasic
 					this._lbcom.Items.Add(this.Other.GetStringFromObject(this._reg.GetValue("Ident", "Name")));
 					this.var_subkeys = this._reg.GetSubKeyNames("Drivers\\Active");
 					v_i = "0";
-					v_ilast = (Convert.ToDouble(((System.Array)this.var_subkeys).GetLength(0)) - 1d);
+					v_ilast = (((System.Array)this.var_subkeys).GetLength(0) - 1d);
 					v_icount = double.Parse(v_i, cul);
 					// The loop runs on the double counter v_icount. v_i holds the same index as
 					// text and is rebuilt after each step.
@@ -77,7 +77,7 @@ namespace Dbasic
 						v_subkey = ((string[])this.var_subkeys)[(int)((v_i == "") ? (0d) : (double.Parse(v_i, cul)))];
 						this.var_values = this._reg.GetValueNames(("Drivers\\Active\\" + ((v_subkey == null) ? "" : v_subkey)));
 						v_j = "0";
-						v_jlast = (Convert.ToDouble(((System.Array)this.var_values).GetLength(0)) - 1d);
+						v_jlast = (((System.Array)this.var_values).GetLength(0) - 1d);
 						v_jcount = double.Parse(v_j, cul);
 						while (v_jcount <= v_jlast) {
 							v_value = ((string[])this.var_values)[(int)((v_j == "") ? (0d) : (double.Parse(v_j, cul)))];
@@ -123,7 +123,7 @@ namespace Dbasic
 					// list.
 					this._al1.Sort(this.Other.GetComparar(1));
 					v_i = "0";
-					v_ilast = (Convert.ToDouble(this._al1.Count) - 1d);
+					v_ilast = (this._al1.Count - 1d);
 					v_icount = double.Parse(v_i, cul);
 					while (v_icount <= v_ilast) {
 						this._lbcom.Items.Add(this._al1[(int)((v_i == "") ? (0d) : (double.Parse(v_i, cul)))].ToString());
@@ -140,13 +140,13 @@ namespace Dbasic
 					// Without any connection subkeys, the list ends at the Bluetooth heading.
 					if (!((((System.Array)this.var_subkeys).GetLength(0) < 1d))) {
 						v_i = "0";
-						v_ilast = (Convert.ToDouble(((System.Array)this.var_subkeys).GetLength(0)) - 1d);
+						v_ilast = (((System.Array)this.var_subkeys).GetLength(0) - 1d);
 						v_icount = double.Parse(v_i, cul);
 						while (v_icount <= v_ilast) {
 							v_btkey = ((string[])this.var_subkeys)[(int)((v_i == "") ? (0d) : (double.Parse(v_i, cul)))];
 							this.var_values = this._reg.GetValueNames(("Software\\Widcomm\\Connections\\" + ((v_btkey == null) ? "" : v_btkey)));
 							v_j = "0";
-							v_jlast = (Convert.ToDouble(((System.Array)this.var_values).GetLength(0)) - 1d);
+							v_jlast = (((System.Array)this.var_values).GetLength(0) - 1d);
 							v_jcount = double.Parse(v_j, cul);
 							while (v_jcount <= v_jlast) {
 								v_btvalue = ((string[])this.var_values)[(int)((v_j == "") ? (0d) : (double.Parse(v_j, cul)))];
@@ -168,7 +168,7 @@ namespace Dbasic
 						}
 						this._al1.Sort(this.Other.GetComparar(1));
 						v_i = "0";
-						v_ilast = (Convert.ToDouble(this._al1.Count) - 1d);
+						v_ilast = (this._al1.Count - 1d);
 						v_icount = double.Parse(v_i, cul);
 						while (v_icount <= v_ilast) {
 							this._lbcom.Items.Add(this._al1[(int)((v_i == "") ? (0d) : (double.Parse(v_i, cul)))].ToString());
@@ -204,7 +204,7 @@ namespace Dbasic
 				this._txtdescription.Text = (var_value + "\r\n");
 				// The title is overwritten only while the check box is ticked. The description is
 				// always replaced.
-				if ((this._chkset.Checked.ToString(cul).ToLower(cul).ToLower(cul) == "true")) {
+				if ((this._chkset.Checked.ToString(cul).ToLower(cul) == "true")) {
 					this._txttitle.Text = var_value;
 				}
 				return "";
@@ -327,7 +327,7 @@ namespace Dbasic
 				// results feed the sun calculation.
 				this.var_gl = ((((this.var_geo_lon == "") ? (0d) : (double.Parse(this.var_geo_lon, cul))) / ((this.var_rad == "") ? (0d) : (double.Parse(this.var_rad, cul))))).ToString(cul);
 				this.var_gb = ((((this.var_geo_lat == "") ? (0d) : (double.Parse(this.var_geo_lat, cul))) / ((this.var_rad == "") ? (0d) : (double.Parse(this.var_rad, cul))))).ToString(cul);
-				this._frmcompass.drawImage(this._frmcompass.graphics, this.Other.GetBitmapFromString("images/compass.bmp"), ((int)((double)(30d) * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))), ((int)((double)(30d) * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))), ((int)((double)(210d) * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))), ((int)((double)(210d) * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))));
+				this._frmcompass.drawImage(this._frmcompass.graphics, this.Other.GetBitmapFromString("images/compass.bmp"), ((int)(30d * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))), ((int)(30d * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))), ((int)(210d * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))), ((int)(210d * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))));
 				// The Julian date must be computed before the sun position, which reads var_jd.
 				this._juliandate();
 				this._sunposition();
@@ -344,7 +344,7 @@ namespace Dbasic
 				// and azimuth π/2, the marker is at (195,120).
 				v_k = (((120d * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul)))) + (((Math.Sin(((this.var_az == "") ? (0d) : (double.Parse(this.var_az, cul)))) * 75d) * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))))).ToString(cul);
 				v_j = (((120d * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul)))) - (((Math.Cos(((this.var_az == "") ? (0d) : (double.Parse(this.var_az, cul)))) * 75d) * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))))).ToString(cul);
-				this._frmcompass.line(this._frmcompass.graphics, ((int)((double)(120d) * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))), ((int)((double)(120d) * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))), ((int)((v_k == "") ? (0d) : (double.Parse(v_k, cul)))), ((int)((v_j == "") ? (0d) : (double.Parse(v_j, cul)))), System.Drawing.Color.FromArgb(-1), false, false);
+				this._frmcompass.line(this._frmcompass.graphics, ((int)(120d * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))), ((int)(120d * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))), ((int)((v_k == "") ? (0d) : (double.Parse(v_k, cul)))), ((int)((v_j == "") ? (0d) : (double.Parse(v_j, cul)))), System.Drawing.Color.FromArgb(-1), false, false);
 				this._frmcompass.circle(this._frmcompass.graphics, ((int)((v_k == "") ? (0d) : (double.Parse(v_k, cul)))), ((int)((v_j == "") ? (0d) : (double.Parse(v_j, cul)))), 6, System.Drawing.Color.FromArgb(int.Parse(v_i, cul)), true);
 				// Azimuth and altitude are in radians here and are shown in whole degrees.
 				this._imgbuttaz.Text = ("Azimuth " + Math.Round((((this.var_az == "") ? (0d) : (double.Parse(this.var_az, cul))) * ((this.var_rad == "") ? (0d) : (double.Parse(this.var_rad, cul)))), 0).ToString(cul) + "°");
@@ -446,8 +446,8 @@ namespace Dbasic
 				// datum-converted pair from the first two array items. Altitude is not converted.
 				if ((this._chktokyo.Checked.ToString(cul).ToLower(cul) == "true")) {
 					this.var_utm = this._converter.ChangeDatum(((this.var_ggb == "") ? (0d) : (double.Parse(this.var_ggb, cul))), ((this.var_ggl == "") ? (0d) : (double.Parse(this.var_ggl, cul))), 6377397.155d, 0.003342773182174806d, 6378137d, 0.0033528106647474805d, -147d, 506d, 687d);
-					this.var_ggb = ((double)(((double[])this.var_utm)[0])).ToString(cul);
-					this.var_ggl = ((double)(((double[])this.var_utm)[1])).ToString(cul);
+					this.var_ggb = ((double[])this.var_utm)[0].ToString(cul);
+					this.var_ggl = ((double[])this.var_utm)[1].ToString(cul);
 				}
 				return "";
 			} catch (Exception e) {

@@ -31,10 +31,10 @@ namespace Dbasic{
       if(var_o == "ListBox" || var_o == "NumUpDown" || var_o == "Button" || var_o == "TextBox" || var_o == "Label" || var_o == "ComboBox" || var_o == "Panel" || var_o == "RadioBtn" || var_o == "Table" || var_o == "ImageButton" || var_o == "CheckBox" || var_o == "Image") {
        var_w=((string[])var_controls)[(int)double.Parse(var_r,cul)];
        var_y = "_"+(var_w ?? "").ToLower(cul);
-       ((Control)htControls[var_y]).Left= (int)(((Control)htControls[var_y]).Left* 2);
-       ((Control)htControls[var_y]).Top= (int)(((Control)htControls[var_y]).Top* 2);
-       ((Control)htControls[var_y]).Width= (int)(((Control)htControls[var_y]).Width* 2);
-       ((Control)htControls[var_y]).Height= (int)(((Control)htControls[var_y]).Height* 2);
+       ((Control)htControls[var_y]).Left= ((Control)htControls[var_y]).Left* 2;
+       ((Control)htControls[var_y]).Top= ((Control)htControls[var_y]).Top* 2;
+       ((Control)htControls[var_y]).Width= ((Control)htControls[var_y]).Width* 2;
+       ((Control)htControls[var_y]).Height= ((Control)htControls[var_y]).Height* 2;
        @var_e = true;
       }
       if (@var_e||var_o != "") {
@@ -79,7 +79,7 @@ namespace Dbasic{
   private string _signallost(string var_msg){
    try{ 
     // A fix is valid only when the receiver status is "A" and var_gpson is "true".
-    bool var_j = _gps.Status == "A" && !((!(var_gpson.ToLower(cul) == "true")).ToString(cul).ToLower(cul).ToLower(cul) == "true");
+    bool var_j = _gps.Status == "A" && !((!(var_gpson.ToLower(cul) == "true")).ToString(cul).ToLower(cul) == "true");
     if(!var_j){
      var_j = CompareEqual(var_msg,"1");
      if(var_j){
@@ -306,7 +306,7 @@ namespace Dbasic{
      _txtauthor.Text = _getownername();
     }
     var_zt = _gettimezone();
-    var_j = _chkdst.Checked.ToString(cul).ToLower(cul).ToLower(cul) == "true";
+    var_j = _chkdst.Checked.ToString(cul).ToLower(cul) == "true";
     if(var_j){
      var_sv = "1";
     }else{
@@ -409,9 +409,9 @@ namespace Dbasic{
     if(var_j){
      // The path is passed without quotes on the device but quoted on the desktop, so desktop paths
      // can contain spaces.
-     Other.Shell("\\ipaq file store\\GoogleMaps\\GoogleMaps.exe",_alfiles[(int)_lstfiles.SelectedIndex].ToString());
+     Other.Shell("\\ipaq file store\\GoogleMaps\\GoogleMaps.exe",_alfiles[_lstfiles.SelectedIndex].ToString());
     } else {
-     Other.Shell("c:\\program files\\google\\google earth\\googleearth.exe",'"'+_alfiles[(int)_lstfiles.SelectedIndex].ToString()+'"');
+     Other.Shell("c:\\program files\\google\\google earth\\googleearth.exe",'"'+_alfiles[_lstfiles.SelectedIndex].ToString()+'"');
     }
 
 	return "";

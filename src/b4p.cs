@@ -98,7 +98,7 @@ namespace Dbasic
 					object control = entry.Value;
 					// The main form is skipped here so it is not closed while it is being disposed
 					// of; it is disposed with the other controls below.
-					if (control is Dbasic.EnhancedControls.CEnhancedForm && control != (object)mainForm)
+					if (control is Dbasic.EnhancedControls.CEnhancedForm && control != mainForm)
 						((Dbasic.EnhancedControls.CEnhancedForm)control).Close();
 					else if (control is System.Windows.Forms.Timer)
 						((System.Windows.Forms.Timer)control).Enabled = false;
@@ -835,7 +835,7 @@ namespace Dbasic
 				try
 				{
 					// object region 826D6F74
-					return ((var_x == "" ? 0 : double.Parse(var_x, cul)) - System.Math.Floor((double) ((var_x == "" ? 0 : double.Parse(var_x, cul)) / 24)) * 24).ToString(cul);
+					return ((var_x == "" ? 0 : double.Parse(var_x, cul)) - System.Math.Floor((var_x == "" ? 0 : double.Parse(var_x, cul)) / 24) * 24).ToString(cul);
 					// object endregion 826D6F74
 				}
 				catch (System.Exception ex)
@@ -899,7 +899,7 @@ namespace Dbasic
 				{
 					// object region 123AA745
 					// Reduces an angle to the range 0 .. 2*PI
-					return ((var_x == "" ? 0 : double.Parse(var_x, cul)) - System.Math.Floor((double) ((var_x == "" ? 0 : double.Parse(var_x, cul)) / (var_pi2 == "" ? 0 : double.Parse(var_pi2, cul)))) * (var_pi2 == "" ? 0 : double.Parse(var_pi2, cul))).ToString(cul);
+					return ((var_x == "" ? 0 : double.Parse(var_x, cul)) - System.Math.Floor((var_x == "" ? 0 : double.Parse(var_x, cul)) / (var_pi2 == "" ? 0 : double.Parse(var_pi2, cul))) * (var_pi2 == "" ? 0 : double.Parse(var_pi2, cul))).ToString(cul);
 					// object endregion 123AA745
 				}
 				catch (System.Exception ex)
