@@ -351,7 +351,7 @@ _cmbgpsport.SelectedIndex=(int)(double.Parse(_scangps(),cul)-1d);
 	var_values=_reg.GetValueNames("Drivers\\Active\\"+((((string[])(var_subkeys))[(int)(ParseDouble(var_t))]))+"");
 	var_z="0";
 	for ( double var_m2=(((System.Array)(var_values)).GetLength(0)-1d), var_z__arrow_index=double.Parse(var_z,cul);var_z__arrow_index<=var_m2 ;var_z__arrow_index=var_z__arrow_index+1){var_z=var_z__arrow_index.ToString(cul);
-	 string q_key=(((string[])(var_values)))[(int)(ParseDouble(var_z))]; var_nametosee=q_key; 
+	 var_nametosee=((string[])(var_values))[(int)(ParseDouble(var_z))]; 
 	if (CompareEqual(var_nametosee,("Name")))  { 
 	var_a=Other.GetStringFromObject(_reg.GetValue("Drivers\\Active\\"+((((string[])(var_subkeys))[(int)(ParseDouble(var_t))]))+"","Name"));
 	// A name such as "COM4:" yields "4". Only one digit is taken, so COM10 and above come out as

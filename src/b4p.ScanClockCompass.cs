@@ -197,8 +197,7 @@ namespace Dbasic
 		{
 			try {
 				// Index 0 is the first entry of the combo box and leaves the fields untouched.
-				int v_i = this._cmbgoocom.SelectedIndex;
-				if ((v_i.ToString(cul) == "0")) {
+				if ((this._cmbgoocom.SelectedIndex.ToString(cul) == "0")) {
 					return "";
 				}
 				this._txtdescription.Text = (var_value + "\r\n");

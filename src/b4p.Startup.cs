@@ -79,10 +79,8 @@ namespace Dbasic{
   private string _signallost(string var_msg){
    try{ 
     // A fix is valid only when the receiver status is "A" and var_gpson is "true".
-    bool var_j = _gps.Status == "A" && !((!(var_gpson.ToLower(cul) == "true")).ToString(cul).ToLower(cul) == "true");
-    if(!var_j){
-     var_j = CompareEqual(var_msg,"1");
-     if(var_j){
+    if(!(_gps.Status == "A" && !((!(var_gpson.ToLower(cul) == "true")).ToString(cul).ToLower(cul) == "true"))){
+     if(CompareEqual(var_msg,"1")){
       MessageBox.Show("GPS data unstable or not available."," GPS Status", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
      }
      return "true";
@@ -174,19 +172,16 @@ namespace Dbasic{
    string var_s;
    string var_b;
    string var_z;
-   bool var_j;
    try{ 
     htControls.Remove("_reg");
     _reg = new Registry.Registry();
     htControls.Add("_reg",_reg);
-    var_j = CEnhancedObject.htShemotAzamim.Contains(_reg);
-    if(!var_j) CEnhancedObject.htShemotAzamim.Add(_reg,"_reg");
+    if(!CEnhancedObject.htShemotAzamim.Contains(_reg)) CEnhancedObject.htShemotAzamim.Add(_reg,"_reg");
 
     htControls.Remove("_input");
     _input = new ControlsExDevice.InputBox();
     htControls.Add("_input",_input);
-    var_j = CEnhancedObject.htShemotAzamim.Contains(_input);
-    if(!var_j) CEnhancedObject.htShemotAzamim.Add(_input,"_input");
+    if(!CEnhancedObject.htShemotAzamim.Contains(_input)) CEnhancedObject.htShemotAzamim.Add(_input,"_input");
 
     // 0x80000001 is the standard Windows handle for HKEY_CURRENT_USER. It must be set before
     // _registration reads or writes the registry.
@@ -195,25 +190,21 @@ namespace Dbasic{
     htControls.Remove("_bit");
     _bit = new Bitwise.Bitwise();
     htControls.Add("_bit",_bit);
-    var_j = CEnhancedObject.htShemotAzamim.Contains(_bit);
-    if(!var_j) CEnhancedObject.htShemotAzamim.Add(_bit,"_bit");
+    if(!CEnhancedObject.htShemotAzamim.Contains(_bit)) CEnhancedObject.htShemotAzamim.Add(_bit,"_bit");
 
     Cursor.Current = bool.Parse(("true"))?(System.Windows.Forms.Cursors.WaitCursor):(Cursors.Default);
 
     htControls.Remove("_hard");
     _hard = new System.Hardware();
     htControls.Add("_hard",_hard);
-    var_j = CEnhancedObject.htShemotAzamim.Contains(_hard);
-    if(!var_j) CEnhancedObject.htShemotAzamim.Add(_hard,"_hard");
+    if(!CEnhancedObject.htShemotAzamim.Contains(_hard)) CEnhancedObject.htShemotAzamim.Add(_hard,"_hard");
 
-    var_j = cPPC == "true";
-    if(var_j){
+    if(cPPC == "true"){
      _hard.GCCollect();
      htControls.Remove("_ni");
      _ni = new NotifyIconNS.NotifyIcon();
      htControls.Add("_ni",_ni);
-     var_j = CEnhancedObject.htShemotAzamim.Contains(_ni);
-     if(!var_j) CEnhancedObject.htShemotAzamim.Add(_ni,"_ni");
+     if(!CEnhancedObject.htShemotAzamim.Contains(_ni)) CEnhancedObject.htShemotAzamim.Add(_ni,"_ni");
      _ni.Click += new EventHandler(CEnhancedObject.MetapelEruim);
 
      _ni.Add();
@@ -226,8 +217,7 @@ namespace Dbasic{
     // The 52-pixel allowance is taken from the screen height first. For example, a 640-pixel-high
     // screen gives 588 > 400, so the layout is doubled. A 320-pixel screen keeps the scale set
     // elsewhere.
-    var_j = Screen.PrimaryScreen.Bounds.Height - 52 > 400;
-    if(var_j){
+    if(Screen.PrimaryScreen.Bounds.Height - 52 > 400){
      _changetovga();
     }
 
@@ -241,25 +231,21 @@ namespace Dbasic{
     htControls.Remove("_converter");
     _converter = new DecodeGPS.Converter();
     htControls.Add("_converter",_converter);
-    var_j = CEnhancedObject.htShemotAzamim.Contains(_converter);
-    if(!var_j) CEnhancedObject.htShemotAzamim.Add(_converter,"_converter");
+    if(!CEnhancedObject.htShemotAzamim.Contains(_converter)) CEnhancedObject.htShemotAzamim.Add(_converter,"_converter");
 
     htControls.Remove("_serial1");
     _serial1 = new Serial.Serial();
     htControls.Add("_serial1",_serial1);
-    var_j = CEnhancedObject.htShemotAzamim.Contains(_serial1);
-    if(!var_j) CEnhancedObject.htShemotAzamim.Add(_serial1,"_serial1");
+    if(!CEnhancedObject.htShemotAzamim.Contains(_serial1)) CEnhancedObject.htShemotAzamim.Add(_serial1,"_serial1");
 
     htControls.Remove("_gps");
     _gps = new DecodeGPS.GPS();
     htControls.Add("_gps",_gps);
-    var_j = CEnhancedObject.htShemotAzamim.Contains(_gps);
-    if(!var_j) CEnhancedObject.htShemotAzamim.Add(_gps,"_gps");
+    if(!CEnhancedObject.htShemotAzamim.Contains(_gps)) CEnhancedObject.htShemotAzamim.Add(_gps,"_gps");
     _gps.GPSDecoded += new EventHandler(CEnhancedObject.MetapelEruim);
 
     _imgsat.MyBitmap = Other.GetBitmapFromString("ant-off.gif");
-    var_j = System.IO.File.Exists(System.IO.Path.Combine(b4pdir,"shashin.ini")).ToString(cul).ToLower(cul) == "true";
-    if(var_j){
+    if(System.IO.File.Exists(System.IO.Path.Combine(b4pdir,"shashin.ini")).ToString(cul).ToLower(cul) == "true"){
      // The settings file is read line by line in a fixed order: port, rate, author, server, am/pm,
      // add name/date, tokyo, document, one skipped line, profile file index, image count,
      // extension, latitude, longitude and DST. Adding or moving a line means changing both this
@@ -277,8 +263,7 @@ namespace Dbasic{
      _chkaddnamedate.Checked = bool.Parse(((var_q=((System.IO.StreamReader)htStreams[("c1")]).ReadLine())==null?"@eof@":var_q).ToLower(cul));
      _chktokyo.Checked = bool.Parse(((var_e=((System.IO.StreamReader)htStreams[("c1")]).ReadLine())==null?"@eof@":var_e).ToLower(cul));
      _txtdocument.Text = ((var_s=((System.IO.StreamReader)htStreams[("c1")]).ReadLine())==null?"@eof@":var_s);
-     var_j = _txtdocument.Text.Length < 3;
-     if(var_j){
+     if(_txtdocument.Text.Length < 3){
       _txtdocument.Text = "MyCamera";
      }
      // This line is read only to keep the later lines in their positions. Its value is not used.
@@ -289,8 +274,7 @@ namespace Dbasic{
      var_geo_lat = ((var_i=((System.IO.StreamReader)htStreams[("c1")]).ReadLine())==null?"@eof@":var_i);
      var_geo_lon = ((var_b=((System.IO.StreamReader)htStreams[("c1")]).ReadLine())==null?"@eof@":var_b);
      _chkdst.Checked = bool.Parse(((var_z=((System.IO.StreamReader)htStreams[("c1")]).ReadLine())==null?"@eof@":var_z).ToLower(cul));
-     var_j = htStreams.Contains("c1");
-     if(var_j){((IStream)htStreams[("c1")]).Close(); htStreams.Remove("c1"); System.GC.Collect();}
+     if(htStreams.Contains("c1")){((IStream)htStreams[("c1")]).Close(); htStreams.Remove("c1"); System.GC.Collect();}
 
     } else {
      // These are the defaults used when there is no settings file. The settings panel is also
@@ -301,13 +285,11 @@ namespace Dbasic{
      _cmbextention.SelectedIndex = 0;
      var_imgcnt = "1";
     }
-    var_j = _txtauthor.Text == "";
-    if(var_j){
+    if(_txtauthor.Text == ""){
      _txtauthor.Text = _getownername();
     }
     var_zt = _gettimezone();
-    var_j = _chkdst.Checked.ToString(cul).ToLower(cul) == "true";
-    if(var_j){
+    if(_chkdst.Checked.ToString(cul).ToLower(cul) == "true"){
      var_sv = "1";
     }else{
      var_sv = "0";
@@ -321,11 +303,9 @@ namespace Dbasic{
     htControls.Remove("_systime");
     _systime = new SysTime.SysTime();
     htControls.Add("_systime",_systime);
-    var_j = CEnhancedObject.htShemotAzamim.Contains(_systime);
-    if(!var_j) CEnhancedObject.htShemotAzamim.Add(_systime,"_systime");
+    if(!CEnhancedObject.htShemotAzamim.Contains(_systime)) CEnhancedObject.htShemotAzamim.Add(_systime,"_systime");
 
-    var_j = System.IO.File.Exists(System.IO.Path.Combine(b4pdir,"shashin.ini")).ToString(cul).ToLower(cul) == "false";
-    if(var_j){
+    if(System.IO.File.Exists(System.IO.Path.Combine(b4pdir,"shashin.ini")).ToString(cul).ToLower(cul) == "false"){
      _pansetting.Visible = bool.Parse(("true"));
     }
     _cmbgoocom.SelectedIndex = 0;
@@ -364,16 +344,13 @@ namespace Dbasic{
 
   private string _buttfiledelete_click(){
    string var_e;
-   bool var_j;
    try{ 
-    var_j = _lstfiles.SelectedIndex < 0;
-    if(var_j) {
+    if(_lstfiles.SelectedIndex < 0){
      return "";
     }
     var_e = ((int)MessageBox.Show("Delete " + System.IO.Path.GetFileName(var_curfile) + "?"," File Manager",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button1)).ToString(cul);
     // 7 is the value of DialogResult.No.
-    var_j = CompareEqual(var_e,"7");
-    if(var_j){
+    if(CompareEqual(var_e,"7")){
      return "";
     }
     System.IO.File.Delete(System.IO.Path.Combine(b4pdir,var_curfile));
@@ -399,14 +376,11 @@ namespace Dbasic{
   }
 
   private string _buttviewge_click(){
-   bool var_j;
    try{ 
-    var_j = _lstfiles.SelectedIndex < 0;
-    if(var_j) {
+    if(_lstfiles.SelectedIndex < 0){
      return "";
     }
-    var_j = cPPC == "true";
-    if(var_j){
+    if(cPPC == "true"){
      // The path is passed without quotes on the device but quoted on the desktop, so desktop paths
      // can contain spaces.
      Other.Shell("\\ipaq file store\\GoogleMaps\\GoogleMaps.exe",_alfiles[_lstfiles.SelectedIndex].ToString());
@@ -434,10 +408,8 @@ namespace Dbasic{
 
   private string _mnuabout_click(){
    string var_q;
-   bool var_j;
    try{ 
-    var_j = cPPC == "true";
-    if(var_j){
+    if(cPPC == "true"){
      var_q = "Shashin for the Pocket PC\r\n";
     } else {
      var_q = "Shashin for Windows\r\n";
@@ -466,10 +438,8 @@ namespace Dbasic{
   }
 
   private string _frmgps_close(){
-   bool var_j;
    try{ 
-    var_j = _txtdocument.Text == "";
-    if(var_j){
+    if(_txtdocument.Text == ""){
      MessageBox.Show("Please specify a document name."," Confirmation",MessageBoxButtons.OK,MessageBoxIcon.Hand,MessageBoxDefaultButton.Button1);
      // Closing is blocked while the document name is empty, because the name is needed for the
      // saved settings and output.
@@ -478,8 +448,7 @@ namespace Dbasic{
     }
     // Closing first hides the raw data view or the settings panel if either is open. The program
     // only exits when neither is visible.
-    var_j = _txtgpsraw.Visible.ToString(cul).ToLower(cul) == "true" || _pansetting.Visible.ToString(cul).ToLower(cul) == "true";
-    if(var_j){
+    if(_txtgpsraw.Visible.ToString(cul).ToLower(cul) == "true" || _pansetting.Visible.ToString(cul).ToLower(cul) == "true"){
      _txtgpsraw.Visible = bool.Parse(("false"));
      _pansetting.Visible = bool.Parse(("false"));
      _frmgps.cancelClose = true;

@@ -701,14 +701,13 @@ namespace Dbasic
 					// object endregion 94ED3134 try
 					return "";
 				}
-				catch (Exception doCatchVariable)
+				catch (System.Exception ex)
 				{
-					System.Exception ex1 = doCatchVariable;
 					// errCode is set to 1 before the serial read, so only failures after that
 					// point are retried; anything earlier goes to the error dialog.
 					if (errCode > 0)
 					{
-						lastError = ex1;
+						lastError = ex;
 						err_timer1_tick = errCode;
 						localVars = new string[]{ret};
 						// Re-enters itself once with errCode stored, so a read or decode failure
@@ -718,7 +717,7 @@ namespace Dbasic
 					}
 					else
 					{
-						ShowError(ex1, "_timer1_tick");
+						ShowError(ex, "_timer1_tick");
 						return "";
 					}
 				}
