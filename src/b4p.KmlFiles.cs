@@ -119,7 +119,7 @@ a = a + "Satellites: " + _gps.NumberOfSatellites;
 // var_fg scales the 240×136 background and the text offsets to the screen. An empty var_fg gives
 // zero size.
 _frmgps.drawImage(_frmgps.graphics, Other.GetBitmapFromString("images\\screen.bmp"), 0, 0, (int)(240*(var_fg == "" ? 0d : double.Parse(var_fg, cul))), (int)(136*(var_fg == "" ? 0d : double.Parse(var_fg, cul))));
-_frmgps.drawString(_frmgps.graphics, a, 11, (int)(15*(var_fg == "" ? 0d : double.Parse(var_fg, cul))), (int)(15*(var_fg == "" ? 0d : double.Parse(var_fg, cul))), 400, 400, System.Drawing.Color.FromArgb( -16777216 ));
+_frmgps.drawString(_frmgps.graphics, a, 11, (int)(15*(var_fg == "" ? 0d : double.Parse(var_fg, cul))), (int)(15*(var_fg == "" ? 0d : double.Parse(var_fg, cul))), 400, 400, System.Drawing.Color.Black);
 } else {
 _imgsat.MyBitmap = Other.GetBitmapFromString("ant-off.gif");
 _buttantenna.MyBitmap = Other.GetBitmapFromString("ant-off.gif");
@@ -362,8 +362,8 @@ if(CompareEqual(var_value, "quicksave")) {
 return "";
 };
 var_i = ((int)MessageBox.Show("Delete empty document?", " File Manager", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button1)).ToString(cul);
-// A result of 7 is DialogResult.No, so the folder is kept.
-if(CompareEqual(var_i, "7")) {
+// No keeps the folder.
+if(CompareEqual(var_i, ((int)DialogResult.No).ToString(cul))) {
 return "";
 };
 // A non-recursive delete throws if the folder still holds anything. It is only reached when the
@@ -442,8 +442,8 @@ return "";
 IO.Directory.CreateDirectory(IO.Path.Combine(b4pdir,b4pdir + "\\documents\\" + _txtdocument.Text));
 var_gp = b4pdir + "\\documents\\" + _txtdocument.Text + "\\" + _txtgooname.Text + ".kml";
 if(System.IO.File.Exists(IO.Path.Combine(b4pdir,var_gp)).ToString(cul).ToLower(cul) == "true") {
-// A result of 7 (No) leaves the existing file and the photo counter unchanged.
-if(((int)MessageBox.Show("File exists. Overwrite?", " Save KML", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button1)).ToString(cul) == "7") {
+// No leaves the existing file and the photo counter unchanged.
+if(((int)MessageBox.Show("File exists. Overwrite?", " Save KML", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button1)).ToString(cul) == ((int)DialogResult.No).ToString(cul)) {
 return "";
 };
 };

@@ -141,7 +141,7 @@ public partial class b4p {
 	_frmgps.drawImage(_frmgps.graphics,Other.GetBitmapFromString("images\\screen.bmp"),0,0,(int)(240d*ParseDouble(var_fg)),(int)(136d*ParseDouble(var_fg)));
 	if (_serial1.PortOpen.ToString(cul).ToLower(cul)=="false")  { 
 	_timer1.Enabled=bool.Parse("false".ToLower(cul));
-	_frmgps.drawString(_frmgps.graphics,"GPS OFF",10d,(int)(20d*ParseDouble(var_fg)),(int)(15d*ParseDouble(var_fg)),400,400,Color.FromArgb(unchecked(((int)0xff000000))));
+	_frmgps.drawString(_frmgps.graphics,"GPS OFF",10d,(int)(20d*ParseDouble(var_fg)),(int)(15d*ParseDouble(var_fg)),400,400,Color.Black);
 	_buttopengps.Text="Connect";
 	_imgsat.MyBitmap=Other.GetBitmapFromString("ant-off.gif");
 	_buttantenna.MyBitmap=Other.GetBitmapFromString("ant-off.gif");
@@ -155,7 +155,7 @@ public partial class b4p {
 	var_gpson="false";
 	} else {
 	_buttopengps.Text="GPS ON";
-	_frmgps.drawString(_frmgps.graphics,"Acquiring data...",10d,(int)(20d*ParseDouble(var_fg)),(int)(15d*ParseDouble(var_fg)),400,400,Color.FromArgb(unchecked(((int)0xff000000))));
+	_frmgps.drawString(_frmgps.graphics,"Acquiring data...",10d,(int)(20d*ParseDouble(var_fg)),(int)(15d*ParseDouble(var_fg)),400,400,Color.Black);
 	_timer1.Enabled=bool.Parse("true".ToLower(cul));
 	var_gpson="true";
 	};

@@ -65,7 +65,7 @@ namespace Dbasic
 					this._frmscancomports.show();
 					// Serial ports are read from the active driver list. The first list entry is
 					// the device name from the Ident key.
-					this._reg.RootKey(Convert.ToUInt32("2147483650"));
+					this._reg.RootKey(0x80000002u);
 					this._lbcom.Items.Add(this.Other.GetStringFromObject(this._reg.GetValue("Ident", "Name")));
 					this.var_subkeys = this._reg.GetSubKeyNames("Drivers\\Active");
 					v_i = "0";
@@ -216,7 +216,7 @@ namespace Dbasic
 		string _registerpath()
 		{
 			try {
-				this._reg.RootKey(Convert.ToUInt32("2147483649"));
+				this._reg.RootKey(0x80000001u);
 				this._reg.CreateSubKey("", this.var_regkey);
 				// The stored Path points at shashin.exe in the program folder.
 				this._reg.SetStringValue(this.var_regkey, "Path", (this.b4pdir + "\\shashin.exe"));
@@ -236,7 +236,7 @@ namespace Dbasic
 				this._timerreg.Enabled = Convert.ToBoolean("false".ToLower(cul));
 				v_i = this._input.Show("Please enter your registration key\r\nand press the [OK] button.", "Registration", "", -1, -1);
 				if (v_i == this.var_honyaku) {
-					this._reg.RootKey(Convert.ToUInt32("2147483649"));
+					this._reg.RootKey(0x80000001u);
 					this._reg.SetStringValue(this.var_regkey, "Owner", this.var_honyaku);
 					System.Windows.Forms.MessageBox.Show("The software is now registered. Thank you!", " Confirmation", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk, System.Windows.Forms.MessageBoxDefaultButton.Button1).ToString(cul);
 					this._mnuregister.Enabled = Convert.ToBoolean("false".ToLower(cul));
@@ -279,16 +279,16 @@ namespace Dbasic
 					return "";
 				}
 				v_j = this.Other.DateTimeParse(this._gps2date(this._gps.UTCDate), this.dateFormat).ToString(cul);
-				// Taking the time modulo 8.64E+11 ticks, one day, keeps only the time of day. This
-				// lets it be added to the date's ticks.
-				v_k = (this.Other.DateTimeParse(this._gps2time(this._gps.UTCTime), this.timeFormat) % 8.64E+11).ToString(cul);
-				// The zone offset var_zt plus var_sv, in hours, is converted at 3.6E+10 ticks per
-				// hour. Example: 9 + 0 hours adds 3.24E+11 ticks.
-				v_k = ((((v_j == "") ? (0d) : (double.Parse(v_j, cul))) + ((v_k == "") ? (0d) : (double.Parse(v_k, cul))) + ((((this.var_zt == "") ? (0d) : (double.Parse(this.var_zt, cul))) + ((this.var_sv == "") ? (0d) : (double.Parse(this.var_sv, cul)))) * 3.6E+10))).ToString(cul);
+				// Taking the time modulo one day's ticks keeps only the time of day. This lets it
+				// be added to the date's ticks.
+				v_k = (this.Other.DateTimeParse(this._gps2time(this._gps.UTCTime), this.timeFormat) % TimeSpan.TicksPerDay).ToString(cul);
+				// The zone offset var_zt plus var_sv, in hours, is converted to ticks. Example: 9 + 0
+				// hours adds 3.24E+11 ticks.
+				v_k = ((((v_j == "") ? (0d) : (double.Parse(v_j, cul))) + ((v_k == "") ? (0d) : (double.Parse(v_k, cul))) + ((((this.var_zt == "") ? (0d) : (double.Parse(this.var_zt, cul))) + ((this.var_sv == "") ? (0d) : (double.Parse(this.var_sv, cul)))) * TimeSpan.TicksPerHour))).ToString(cul);
 				System.DateTime v_local = new System.DateTime((long)((v_k == "") ? (0d) : (double.Parse(v_k, cul))));
 				v_i = ((int)System.Windows.Forms.MessageBox.Show(("GPS date and time converted to local is \r\n" + v_local.ToString(this.dateFormat, cul) + " " + v_local.ToString(this.timeFormat, cul) + "\r\nSet the device?"), " Confirmation", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button1)).ToString(cul);
-				// Seven is DialogResult.No, so the clock is left unchanged.
-				if (CompareEqual(v_i, "7")) {
+				// No leaves the clock unchanged.
+				if (CompareEqual(v_i, ((int)System.Windows.Forms.DialogResult.No).ToString(cul))) {
 					return "";
 				}
 				// Failures from here on re-enter the method and show "Error setting Date and
@@ -343,7 +343,7 @@ namespace Dbasic
 				// and azimuth π/2, the marker is at (195,120).
 				v_k = (((120d * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul)))) + (((Math.Sin(((this.var_az == "") ? (0d) : (double.Parse(this.var_az, cul)))) * 75d) * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))))).ToString(cul);
 				v_j = (((120d * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul)))) - (((Math.Cos(((this.var_az == "") ? (0d) : (double.Parse(this.var_az, cul)))) * 75d) * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))))).ToString(cul);
-				this._frmcompass.line(this._frmcompass.graphics, ((int)(120d * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))), ((int)(120d * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))), ((int)((v_k == "") ? (0d) : (double.Parse(v_k, cul)))), ((int)((v_j == "") ? (0d) : (double.Parse(v_j, cul)))), System.Drawing.Color.FromArgb(-1), false, false);
+				this._frmcompass.line(this._frmcompass.graphics, ((int)(120d * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))), ((int)(120d * ((this.var_fg == "") ? (0d) : (double.Parse(this.var_fg, cul))))), ((int)((v_k == "") ? (0d) : (double.Parse(v_k, cul)))), ((int)((v_j == "") ? (0d) : (double.Parse(v_j, cul)))), System.Drawing.Color.White, false, false);
 				this._frmcompass.circle(this._frmcompass.graphics, ((int)((v_k == "") ? (0d) : (double.Parse(v_k, cul)))), ((int)((v_j == "") ? (0d) : (double.Parse(v_j, cul)))), 6, System.Drawing.Color.FromArgb(int.Parse(v_i, cul)), true);
 				// Azimuth and altitude are in radians here and are shown in whole degrees.
 				this._imgbuttaz.Text = ("Azimuth " + Math.Round((((this.var_az == "") ? (0d) : (double.Parse(this.var_az, cul))) * ((this.var_rad == "") ? (0d) : (double.Parse(this.var_rad, cul)))), 0).ToString(cul) + "°");

@@ -349,8 +349,7 @@ namespace Dbasic{
      return "";
     }
     var_e = ((int)MessageBox.Show("Delete " + System.IO.Path.GetFileName(var_curfile) + "?"," File Manager",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button1)).ToString(cul);
-    // 7 is the value of DialogResult.No.
-    if(CompareEqual(var_e,"7")){
+    if(CompareEqual(var_e,((int)DialogResult.No).ToString(cul))){
      return "";
     }
     System.IO.File.Delete(System.IO.Path.Combine(b4pdir,var_curfile));

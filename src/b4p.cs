@@ -683,7 +683,7 @@ namespace Dbasic
 					// Sizes are in pixels for a 240-wide screen and are scaled by var_fg. With
 					// var_fg "1" the image covers 240 x 136; with "2" it covers 480 x 272.
 					_frmgps.drawImage(_frmgps.graphics, this.Other.GetBitmapFromString("images\\screen.bmp"), 0, 0, (int) (240 * (var_fg == "" ? 0 : double.Parse(var_fg, cul))), (int) (136 * (var_fg == "" ? 0 : double.Parse(var_fg, cul))));
-					_frmgps.drawString(_frmgps.graphics, "GPS SIGNAL LOST", 10, (int) (20 * (var_fg == "" ? 0 : double.Parse(var_fg, cul))), (int) (15 * (var_fg == "" ? 0 : double.Parse(var_fg, cul))), 400, 400, Color.FromArgb(-16777216));
+					_frmgps.drawString(_frmgps.graphics, "GPS SIGNAL LOST", 10, (int) (20 * (var_fg == "" ? 0 : double.Parse(var_fg, cul))), (int) (15 * (var_fg == "" ? 0 : double.Parse(var_fg, cul))), 400, 400, Color.Black);
 					_buttopengps.Text = "Connect";
 					_imgsat.MyBitmap = this.Other.GetBitmapFromString("ant-off.gif");
 					_buttantenna.MyBitmap = this.Other.GetBitmapFromString("ant-off.gif");
@@ -797,8 +797,7 @@ namespace Dbasic
 					// object region 72C10F3D
 					// Exit program. Save GSP Information and App Data  
 					var_x = ((int) MessageBox.Show("Sure to close Shashin?", " Confirmation", MessageBoxButtons.YesNo, MessageBoxIcon.Question)).ToString(cul);
-					// A MessageBox result of 7 is DialogResult.No.
-					if (CompareEqual(var_x, "7"))
+					if (CompareEqual(var_x, ((int)DialogResult.No).ToString(cul)))
 					{
 						// User said "no" to closing - stop closing
 						_frmgps.cancelClose = true;
