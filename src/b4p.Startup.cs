@@ -21,7 +21,7 @@ namespace Dbasic{
     // The loop counter is kept as a culture-formatted string and parsed on every pass. It runs
     // from 0 to the last index of the control name array.
     for(; double.Parse(var_r,cul) <= ((System.Array)var_controls).GetLength(0) - 1;var_r = (double.Parse(var_r,cul) + 1).ToString(cul)){
-     bool @var_e = false;
+     bool var_e = false;
      var_m=((string[])var_controls)[(int)double.Parse(var_r,cul)];
      var_o = Other.ControlType(var_m ?? "");
      // This loop runs once for any control type. It breaks after a scaled control, and also for
@@ -35,9 +35,9 @@ namespace Dbasic{
        ((Control)htControls[var_y]).Top= ((Control)htControls[var_y]).Top* 2;
        ((Control)htControls[var_y]).Width= ((Control)htControls[var_y]).Width* 2;
        ((Control)htControls[var_y]).Height= ((Control)htControls[var_y]).Height* 2;
-       @var_e = true;
+       var_e = true;
       }
-      if (@var_e||var_o != "") {
+      if (var_e||var_o != "") {
         break;
       }
       var_o = "0";
@@ -48,8 +48,8 @@ namespace Dbasic{
     var_fg = "2";
     
 	return "";
-   } catch(Exception var_c){
-    ShowError(var_c,"_changetovga");
+   } catch(Exception ex){
+    ShowError(ex,"_changetovga");
     return "";
    }
   }
@@ -66,8 +66,8 @@ namespace Dbasic{
     timeFormat = "HH:mm:ss".Replace("M","m").Replace("S","s").Replace("T","t");
     return var_zt;		
 
-   } catch(Exception var_l){
-    ShowError(var_l,"_gettimezone");
+   } catch(Exception ex){
+    ShowError(ex,"_gettimezone");
     return "";
    }
   }
@@ -87,8 +87,8 @@ namespace Dbasic{
     }
     return "false";
 
-   } catch(Exception var_w){
-    ShowError(var_w,"_signallost");
+   } catch(Exception ex){
+    ShowError(ex,"_signallost");
     return "";
    }
   }
@@ -131,31 +131,31 @@ namespace Dbasic{
     if(htStreams.Contains("c1")){((IStream)htStreams[("c1")]).Close(); htStreams.Remove("c1"); System.GC.Collect();}
 
 	return "";
-   } catch(Exception var_t){
+   } catch(Exception ex){
     if(htStreams.Contains("c1")){((IStream)htStreams[("c1")]).Close(); htStreams.Remove("c1");}
-    ShowError(var_t,"_fileopenshow");
+    ShowError(ex,"_fileopenshow");
     return "";
    }
   }
 
   private string _ecliptic2equator(string var_elg,string var_ebg){
-   string var_r;
-   string var_p;
-   string var_9;
+   string var_x;
+   string var_y;
+   string var_z;
    try{ 
-    // var_r, var_p and var_9 are the unit-vector components after rotation by the angle var_ep.
+    // var_x, var_y and var_z are the unit-vector components after rotation by the angle var_ep.
     // All angles are taken in radians, and an empty string counts as 0.
-    var_r = (Math.Cos(var_ebg == "" ? 0 : double.Parse(var_ebg,cul)) * Math.Cos(var_elg == "" ? 0 : double.Parse(var_elg,cul))).ToString(cul);
-    var_p = (Math.Cos(var_ebg == "" ? 0 : double.Parse(var_ebg,cul)) * Math.Sin(var_elg == "" ? 0 : double.Parse(var_elg,cul)) * Math.Cos(var_ep == "" ? 0 : double.Parse(var_ep,cul)) - Math.Sin(var_ebg == "" ? 0 : double.Parse(var_ebg,cul)) * Math.Sin(var_ep == "" ? 0 : double.Parse(var_ep,cul))).ToString(cul);
-    var_9 = (Math.Cos(var_ebg == "" ? 0 : double.Parse(var_ebg,cul)) * Math.Sin(var_elg == "" ? 0 : double.Parse(var_elg,cul)) * Math.Sin(var_ep == "" ? 0 : double.Parse(var_ep,cul)) + Math.Sin(var_ebg == "" ? 0 : double.Parse(var_ebg,cul)) * Math.Cos(var_ep == "" ? 0 : double.Parse(var_ep,cul))).ToString(cul);
-    var_raz = _atnq(var_p,var_r);
+    var_x = (Math.Cos(var_ebg == "" ? 0 : double.Parse(var_ebg,cul)) * Math.Cos(var_elg == "" ? 0 : double.Parse(var_elg,cul))).ToString(cul);
+    var_y = (Math.Cos(var_ebg == "" ? 0 : double.Parse(var_ebg,cul)) * Math.Sin(var_elg == "" ? 0 : double.Parse(var_elg,cul)) * Math.Cos(var_ep == "" ? 0 : double.Parse(var_ep,cul)) - Math.Sin(var_ebg == "" ? 0 : double.Parse(var_ebg,cul)) * Math.Sin(var_ep == "" ? 0 : double.Parse(var_ep,cul))).ToString(cul);
+    var_z = (Math.Cos(var_ebg == "" ? 0 : double.Parse(var_ebg,cul)) * Math.Sin(var_elg == "" ? 0 : double.Parse(var_elg,cul)) * Math.Sin(var_ep == "" ? 0 : double.Parse(var_ep,cul)) + Math.Sin(var_ebg == "" ? 0 : double.Parse(var_ebg,cul)) * Math.Cos(var_ep == "" ? 0 : double.Parse(var_ep,cul))).ToString(cul);
+    var_raz = _atnq(var_y,var_x);
     // atan(z / sqrt(x²+y²)) keeps the declination in the range -π/2 to π/2. The right ascension
     // goes through _atnq with both components, so the quadrant is kept.
-    var_dez = Math.Atan(double.Parse(var_9,cul) / Math.Sqrt(double.Parse(var_r,cul) * double.Parse(var_r,cul) + double.Parse(var_p,cul) * double.Parse(var_p,cul))).ToString(cul);
+    var_dez = Math.Atan(double.Parse(var_z,cul) / Math.Sqrt(double.Parse(var_x,cul) * double.Parse(var_x,cul) + double.Parse(var_y,cul) * double.Parse(var_y,cul))).ToString(cul);
 
 	return "";
-   } catch(Exception var_a){
-    ShowError(var_a,"_ecliptic2equator");
+   } catch(Exception ex){
+    ShowError(ex,"_ecliptic2equator");
     return "";
    }
   }
@@ -312,9 +312,9 @@ namespace Dbasic{
     Cursor.Current = bool.Parse(("false"))?(System.Windows.Forms.Cursors.WaitCursor):(Cursors.Default);
 
 	return "";
-   } catch(Exception var_f){
+   } catch(Exception ex){
     if(htStreams.Contains("c1")){((IStream)htStreams[("c1")]).Close(); htStreams.Remove("c1");}
-    ShowError(var_f,"_app_start");
+    ShowError(ex,"_app_start");
     return "";
    }
   }
@@ -325,8 +325,8 @@ namespace Dbasic{
     _chkset.Checked = bool.Parse(("false"));
 
 	return "";
-   } catch(Exception var_c){
-    ShowError(var_c,"_txttitle_gotfocus");
+   } catch(Exception ex){
+    ShowError(ex,"_txttitle_gotfocus");
     return "";
    }
   }
@@ -336,8 +336,8 @@ namespace Dbasic{
     _txttitle.Text = "";
 
 	return "";
-   } catch(Exception var_c){
-    ShowError(var_c,"_buttcaptionclear_click");
+   } catch(Exception ex){
+    ShowError(ex,"_buttcaptionclear_click");
     return "";
    }
   }
@@ -356,8 +356,8 @@ namespace Dbasic{
     _getkmlfiles(""+_lstdirs.SelectedIndex);
 
 	return "";
-   } catch(Exception var_w){
-    ShowError(var_w,"_buttfiledelete_click");
+   } catch(Exception ex){
+    ShowError(ex,"_buttfiledelete_click");
     return "";
    }
   }
@@ -368,8 +368,8 @@ namespace Dbasic{
     _txtgpsraw.Visible = _txtgpsraw.Visible.ToString(cul).ToLower(cul)==("true") == false;
 
 	return "";
-   } catch(Exception var_n){
-    ShowError(var_n,"_mnuraw_click");
+   } catch(Exception ex){
+    ShowError(ex,"_mnuraw_click");
     return "";
    }
   }
@@ -388,8 +388,8 @@ namespace Dbasic{
     }
 
 	return "";
-   } catch(Exception var_h){
-    ShowError(var_h,"_buttviewge_click");
+   } catch(Exception ex){
+    ShowError(ex,"_buttviewge_click");
     return "";
    }
   }
@@ -399,8 +399,8 @@ namespace Dbasic{
     Other.Shell(var_browser,b4pdir+"\\shashin.htm");
 
 	return "";
-   } catch(Exception var_h){
-    ShowError(var_h,"_mnuhelp_click");
+   } catch(Exception ex){
+    ShowError(ex,"_mnuhelp_click");
     return "";
    }
   }
@@ -419,8 +419,8 @@ namespace Dbasic{
     _frmabout.show();
 
 	return "";
-   } catch(Exception var_p){
-    ShowError(var_p,"_mnuabout_click");
+   } catch(Exception ex){
+    ShowError(ex,"_mnuabout_click");
     return "";
    }
   }
@@ -430,8 +430,8 @@ namespace Dbasic{
     _frmhelp.show();
 
 	return "";
-   } catch(Exception var_c){
-    ShowError(var_c,"_butthelp_click");
+   } catch(Exception ex){
+    ShowError(ex,"_butthelp_click");
     return "";
    }
   }
@@ -456,8 +456,8 @@ namespace Dbasic{
     }
 
 	return "";
-   } catch(Exception var_b){
-    ShowError(var_b,"_frmgps_close");
+   } catch(Exception ex){
+    ShowError(ex,"_frmgps_close");
     return "";
    }
   }
@@ -469,8 +469,8 @@ namespace Dbasic{
     _setfilename();
 
 	return "";
-   } catch(Exception var_c){
-    ShowError(var_c,"_buttphotoup_click");
+   } catch(Exception ex){
+    ShowError(ex,"_buttphotoup_click");
     return "";
    }
   }
@@ -480,8 +480,8 @@ namespace Dbasic{
     _drawcompass();
 
 	return "";
-   } catch(Exception var_c){
-    ShowError(var_c,"_timercomp_tick");
+   } catch(Exception ex){
+    ShowError(ex,"_timercomp_tick");
     return "";
    }
   }
